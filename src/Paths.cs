@@ -89,11 +89,11 @@ namespace MachineManager.PathsLib
 
                     // Special case to account for debug
                     DirectoryInfo dir = new DirectoryInfo(ExecutableDirectory);
-                    // The base moves two levels up only when this folder is not named "Debug" and
-                    // the grandparent holds RootFileName. For example, "C:\app\bin\x" becomes
+                    // The base moves two levels up only when this folder is named "Debug" and
+                    // the grandparent holds RootFileName. For example, "C:\app\bin\Debug" becomes
                     // "C:\app" if "C:\app\root.dat" exists. Otherwise it stays the executable
                     // folder.
-                    if (dir.Name != "Debug")
+                    if (dir.Name == "Debug")
                         if (dir.Parent != null)
                             if (dir.Parent.Parent != null)
                             {

@@ -43,6 +43,29 @@ namespace MachineManager.Tests
             Assert.Equal(Path.Combine(Paths.BaseDirectory, "Browsers"), Paths.BrowsersDirectory);
         }
 
+        [Theory]
+        [InlineData("Debug", true, true)]
+        [InlineData("Debug", false, false)]
+        [InlineData("Release", true, false)]
+        public void BaseDirectoryMovesUpOnlyFromDebugWithRootFileTwoLevelsUp(string folder, bool rootFile, bool movesUp)
+        {
+            string app = Directory.CreateTempSubdirectory().FullName;
+            string executableDirectory = Directory.CreateDirectory(Path.Combine(app, "bin", folder)).FullName;
+            if (rootFile)
+                File.WriteAllText(Path.Combine(app, "root.dat"), string.Empty);
+            typeof(Paths).GetField("_executablePath", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, executableDirectory + Path.DirectorySeparatorChar);
+
+            try
+            {
+                Assert.Equal(movesUp ? app : executableDirectory, Paths.BaseDirectory);
+            }
+            finally
+            {
+                Directory.Delete(app, true);
+            }
+        }
+
         [Fact]
         public void EachPathIsLoggedOnItsFirstReadOnly()
         {
